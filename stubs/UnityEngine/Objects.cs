@@ -80,7 +80,7 @@ namespace UnityEngine
         {
             var component = new T { gameObject = this };
             components.Add(component);
-            if (!PlayerLoop.building && PlayerLoop.objects.Contains(this))
+            if (!PlayerLoop.building)
                 PlayerLoop.Awake(component);
             return component;
         }

@@ -169,12 +169,16 @@ namespace UnityEngine
                     var pair = Tuple.Create(a, b);
                     now.Add(pair);
                     string message = touching.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter";
-                    foreach (MonoBehaviour behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                        Send(behaviour, message, b);
-                    foreach (MonoBehaviour behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToArray())
-                        Send(behaviour, message, a);
+                    Tell(a, message, b);
+                    Tell(b, message, a);
                 }
             touching = now;
+        }
+
+        static void Tell(Collider collider, string message, Collider other)
+        {
+            foreach (MonoBehaviour behaviour in collider.gameObject.components.OfType<MonoBehaviour>().ToArray())
+                Send(behaviour, message, other);
         }
 
         internal static void StartCoroutine(MonoBehaviour owner, IEnumerator steps)
