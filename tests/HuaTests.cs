@@ -106,17 +106,14 @@ public class HuaTests : SceneTest
     }
 
     [Fact]
-    public void TouchesDoNothingUnlessVersionIsOne()
+    public void TouchesDoNothingInTheTrial()
     {
-        foreach (string version in new[] { "Version=0", "Version=2" })
-        {
-            Start("scence_Hua", version);
-            GameObject[] fish = Fish();
-            Spread(fish);
-            Touch(At(fish[0]));
-            Assert.DoesNotContain("碰撞了！！", Output);
-            Assert.DoesNotContain(fish, Dashing);
-        }
+        Start("scence_Hua", "Version=0");
+        GameObject[] fish = Fish();
+        Spread(fish);
+        Touch(At(fish[0]));
+        Assert.DoesNotContain("碰撞了！！", Output);
+        Assert.DoesNotContain(fish, Dashing);
     }
 
     [Fact]

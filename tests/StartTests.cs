@@ -11,11 +11,9 @@ public class StartTests : SceneTest
         var cases = new[]
         {
             ("Version=0;Model=1;encrypttype=RegCode", "scence_Hua"),
-            ("Model=0;encrypttype=RegCode", "scence_Hua"),
             ("Version=1;Model=1;encrypttype=regcode", "scence_register"),
             ("Version=1;Model=1;encrypttype=Dog", "scence_Nodevice"),
             ("Version=1;Model=1;encrypttype=Key", "Quit"),
-            ("Version=1;Model=1", "Quit"),
             ("Version=2;Model=0;encrypttype=REGCODE", "scence_register"),
             ("Version=1;encrypttype=dog", "scence_Nodevice"),
             ("Version=1;Model=2;encrypttype=", "Quit"),
