@@ -58,7 +58,7 @@ public class RandomController : MonoBehaviour {
                 // the fish turns smoothly.
                 if (vydir == 0)
                 {
-                    m_cfish.m_vx = speed;
+                    m_cfish.m_vx = speed * vxdir / Mathf.Abs(vxdir);
                     m_cfish.m_vy = 0;
 
                 }
@@ -181,6 +181,9 @@ public class RandomController : MonoBehaviour {
     {
         Vector3 forwardobj = m_cfish.GetOrienIsFishSpeed();
         isTouchFish = false;
+        // A touch during an earlier dash drops that dash's pending resume, so wandering waits for
+        // this one.
+        StopAllCoroutines();
         iTween.MoveBy(gameObject, Vector3.forward * CStaticVal.FishRunDistance, CStaticVal.FishRunTime);
         StartCoroutine(DelayToInvoke.DelayToInvokeDo(delegate
         {

@@ -55,51 +55,56 @@ public class UDPManager : MonoBehaviour
     {
         #region 获取坐标
         
-        for (int i=0;i<udpPointArray.Length;i++)
+        // The receive thread waits while the slots are read and cleared, so a click that arrives
+        // meanwhile is kept for the next frame.
+        lock (udpPointArray)
         {
-            // Empty slots and moves are skipped, so only clicks trigger anything.
-            if (udpPointArray[i] == null || udpPointArray[i].Type == 0)
-                continue;
-
-            // The sensor's Y grows downward, so it is flipped to Unity's bottom-up screen
-            // coordinates.
-            Vector3 v = new Vector3(udpPointArray[i].XPos, Screen.height - udpPointArray[i].YPos, 0);//将投影屏幕坐标转换为计算机屏幕坐标
-            ray = Camera.main.ScreenPointToRay(v);
-            if (Physics.Raycast(ray, out hitInfo, 1000))
+            for (int i=0;i<udpPointArray.Length;i++)
             {
-                // Touching the background spawns the hit effect at the contact point.
-                if (hitInfo.transform.tag == "bg")
-                {
-                    Instantiate(Hittexiao, hitInfo.point, Hittexiao.transform.rotation);
-                }
-                if (hitInfo.transform.tag == "wugui")
-                {
-                    hitInfo.transform.GetComponent<DestroyWugui>().DestroyMySelf();
-                    Destroy(hitInfo.transform.gameObject);
-                    // Clearing the flag lets FishManager spawn another turtle.
-                    this.transform.GetComponent<FishManager>().havewugui = false;
-                }
-                if (hitInfo.transform.tag == "shayu")
-                {
-                    hitInfo.transform.GetComponent<DestroyWugui>().DestroyMySelf();
-                    Destroy(hitInfo.transform.gameObject);
-                    this.transform.GetComponent<FishManager>().haveshayu = false;
-                }
+                // Empty slots and moves are skipped, so only clicks trigger anything.
+                if (udpPointArray[i] == null || udpPointArray[i].Type == 0)
+                    continue;
 
-                // Iterates backwards because matched fish are removed from the list during the
-                // loop.
-                for (int j = (fishControler.FishList.Count) - 1; j >= 0; j--)
+                // The sensor's Y grows downward, so it is flipped to Unity's bottom-up screen
+                // coordinates.
+                Vector3 v = new Vector3(udpPointArray[i].XPos, Screen.height - udpPointArray[i].YPos, 0);//将投影屏幕坐标转换为计算机屏幕坐标
+                ray = Camera.main.ScreenPointToRay(v);
+                if (Physics.Raycast(ray, out hitInfo, 1000))
                 {
-                    if (fishControler.FishList[j] == hitInfo.transform.gameObject)
+                    // Touching the background spawns the hit effect at the contact point.
+                    if (hitInfo.transform.tag == "bg")
                     {
-                        fishControler.FishList[j].GetComponent<FishSwimManager>().IsCatched();
-                        fishControler.FishList.Remove(fishControler.FishList[j]);
+                        Instantiate(Hittexiao, hitInfo.point, Hittexiao.transform.rotation);
+                    }
+                    if (hitInfo.transform.tag == "wugui")
+                    {
+                        hitInfo.transform.GetComponent<DestroyWugui>().DestroyMySelf();
+                        Destroy(hitInfo.transform.gameObject);
+                        // Clearing the flag lets FishManager spawn another turtle.
+                        this.transform.GetComponent<FishManager>().havewugui = false;
+                    }
+                    if (hitInfo.transform.tag == "shayu")
+                    {
+                        hitInfo.transform.GetComponent<DestroyWugui>().DestroyMySelf();
+                        Destroy(hitInfo.transform.gameObject);
+                        this.transform.GetComponent<FishManager>().haveshayu = false;
+                    }
+
+                    // Iterates backwards because matched fish are removed from the list during the
+                    // loop.
+                    for (int j = (fishControler.FishList.Count) - 1; j >= 0; j--)
+                    {
+                        if (fishControler.FishList[j] == hitInfo.transform.gameObject)
+                        {
+                            fishControler.FishList[j].GetComponent<FishSwimManager>().IsCatched();
+                            fishControler.FishList.Remove(fishControler.FishList[j]);
+                        }
                     }
                 }
+                // The slot is cleared after use, so a point counts once until the next packet fills it
+                // again.
+                udpPointArray[i] = null;
             }
-            // The slot is cleared after use, so a point counts once until the next packet fills it
-            // again.
-            udpPointArray[i] = null;
         }
 
         #endregion
@@ -125,14 +130,21 @@ public class UDPManager : MonoBehaviour
             guistyle.normal.textColor = Color.red;
             guistyle.fontSize = 50;
             guistyle.fontStyle = FontStyle.Bold;
-            GUI.TextArea(new Rect(20f, 20f, 100f, 50f), "UDP服务启动失败！");
+            GUI.TextArea(new Rect(20f, 20f, 100f, 50f), "UDP服务启动失败！", guistyle);
         }
     }
     #region 创建线程，监听UDP端口
     public bool CreateUdpServer(int nPort, int nMode)
     {
         Debug.Log("CreateUdpServer");
-        m_UdpServer = new UdpClient(nPort);
+        try
+        {
+            m_UdpServer = new UdpClient(nPort);
+        }
+        catch (SocketException)
+        {
+            return false;
+        }
         if (nMode == 0)
         {
             Debug.Log("nMOde:" + nMode);
@@ -154,8 +166,9 @@ public class UDPManager : MonoBehaviour
         // Receive blocks, so the flag alone cannot stop the thread; the socket is closed and the
         // thread aborted after this wait.
         Thread.Sleep(500);
-        m_UdpServer.Close();
-        if (m_LisenThread.IsAlive)
+        if (m_UdpServer != null)
+            m_UdpServer.Close();
+        if (m_LisenThread != null && m_LisenThread.IsAlive)
         {
             m_LisenThread.Abort();
         }
@@ -187,7 +200,8 @@ public class UDPManager : MonoBehaviour
                     int type, xPos, yPos;
                     if (!int.TryParse(v[1], out type) || !int.TryParse(v[2], out xPos) || !int.TryParse(v[3], out yPos))
                         continue;
-                    udpPointArray[i] = new UDPClass(xPos, yPos, type);
+                    lock (udpPointArray)
+                        udpPointArray[i] = new UDPClass(xPos, yPos, type);
                 }
             }
         }

@@ -67,57 +67,62 @@ public class UDPManager_Hua : MonoBehaviour
         #region 获取坐标
         if (version == 1)
         {
-            for (int i = 0; i < udpPointArray.Length; i++)
+            // The receive thread waits while the points are handled and reset, so a click that
+            // arrives meanwhile is kept for the next frame.
+            lock (udpPointArray)
             {
-                if (udpPointArray[i] == null)
-                    continue;
-                if (udpPointArray[i].Type == 0)//鼠标移动
+                for (int i = 0; i < udpPointArray.Length; i++)
                 {
-                    continue;
-                }
-                else//鼠标点击
-                {
-                    // The sensor uses a top-left origin, so Y is flipped to match Unity's
-                    // bottom-left screen coordinates.
-                    Vector3 v = new Vector3(udpPointArray[i].XPos, Screen.height - udpPointArray[i].YPos, 0);//将投影屏幕坐标转换为计算机屏幕坐标
-                    ray = Camera.main.ScreenPointToRay(v);
-                    if (Physics.Raycast(ray, out hitInfo, 1000))
+                    if (udpPointArray[i] == null)
+                        continue;
+                    if (udpPointArray[i].Type == 0)//鼠标移动
                     {
-                        UnityEngine.Debug.Log("碰撞了！！");
-                        #region 触碰特效
-                        //在碰撞的位置生成一个粒子
-                        Qipao = (ParticleSystem)Instantiate(MouseQipao);
-                        Qipao.transform.position = hitInfo.point;
-                        MouseQipao.Emit(20);
-                        MouseQipao.particleSystem.enableEmission = true;
-                        #endregion
-                        #region 碰撞检测
-                        for (int j = 0; j < fishControler.m_fishgameobj.Length; j++)
+                        continue;
+                    }
+                    else//鼠标点击
+                    {
+                        // The sensor uses a top-left origin, so Y is flipped to match Unity's
+                        // bottom-left screen coordinates.
+                        Vector3 v = new Vector3(udpPointArray[i].XPos, Screen.height - udpPointArray[i].YPos, 0);//将投影屏幕坐标转换为计算机屏幕坐标
+                        ray = Camera.main.ScreenPointToRay(v);
+                        if (Physics.Raycast(ray, out hitInfo, 1000))
                         {
-                            if (fishControler.m_fishgameobj[j] == hitInfo.transform.gameObject)
+                            UnityEngine.Debug.Log("碰撞了！！");
+                            #region 触碰特效
+                            //在碰撞的位置生成一个粒子
+                            Qipao = (ParticleSystem)Instantiate(MouseQipao);
+                            Qipao.transform.position = hitInfo.point;
+                            Qipao.Emit(20);
+                            Qipao.particleSystem.enableEmission = true;
+                            #endregion
+                            #region 碰撞检测
+                            for (int j = 0; j < fishControler.m_fishgameobj.Length; j++)
                             {
-                                UnityEngine.Debug.Log("蝴蝶鱼");
-                                fishControler.m_fishgameobj[j].GetComponent<RandomController>().AddForce();
+                                if (fishControler.m_fishgameobj[j] == hitInfo.transform.gameObject)
+                                {
+                                    UnityEngine.Debug.Log("蝴蝶鱼");
+                                    fishControler.m_fishgameobj[j].GetComponent<RandomController>().AddForce();
+                                }
                             }
-                        }
 
                         
-                        #endregion
+                            #endregion
+                        }
                     }
                 }
-            }
-            #endregion
+                #endregion
 
-            #region 重置触点类型
-            // Every point is marked as a move after it is handled, so one packet produces at most
-            // one click.
-            for (int i = 0; i < udpPointArray.Length; i++)
-            {
-                if (udpPointArray[i] == null)
-                    continue;
-                udpPointArray[i].Type = 0;
+                #region 重置触点类型
+                // Every point is marked as a move after it is handled, so one packet produces at most
+                // one click.
+                for (int i = 0; i < udpPointArray.Length; i++)
+                {
+                    if (udpPointArray[i] == null)
+                        continue;
+                    udpPointArray[i].Type = 0;
+                }
+                #endregion
             }
-            #endregion
         }
 
         #region 退出时关闭UDP监听线程
@@ -140,15 +145,23 @@ public class UDPManager_Hua : MonoBehaviour
             guistyle.normal.textColor = Color.red;
             guistyle.fontSize = 50;
             guistyle.fontStyle = FontStyle.Bold;
-            GUI.TextArea(new Rect(20f, 20f, 100f, 50f), "UDP服务启动失败！");
+            GUI.TextArea(new Rect(20f, 20f, 100f, 50f), "UDP服务启动失败！", guistyle);
         }
     }
     #region 创建线程，监听UDP端口
     public bool CreateUdpServer(int nPort, int nMode)
     {
         Debug.Log("CreateUdpServer");
-        // Binding the port fails with a SocketException if the port is already in use.
-        m_UdpServer = new UdpClient(nPort);
+        // Binding the port fails with a SocketException if the port is already in use, and Start then
+        // reports the failure.
+        try
+        {
+            m_UdpServer = new UdpClient(nPort);
+        }
+        catch (SocketException)
+        {
+            return false;
+        }
         if (nMode == 0)
         {
             Debug.Log("nMOde:" + nMode);
@@ -172,8 +185,9 @@ public class UDPManager_Hua : MonoBehaviour
         // Gives the receive loop time to see the flag, but Receive blocks, so the thread is still
         // aborted below.
         Thread.Sleep(500);
-        m_UdpServer.Close();
-        if (m_LisenThread.IsAlive)
+        if (m_UdpServer != null)
+            m_UdpServer.Close();
+        if (m_LisenThread != null && m_LisenThread.IsAlive)
         {
             m_LisenThread.Abort();
         }
@@ -208,7 +222,8 @@ public class UDPManager_Hua : MonoBehaviour
                     int type, xPos, yPos;
                     if (!int.TryParse(v[1], out type) || !int.TryParse(v[2], out xPos) || !int.TryParse(v[3], out yPos))
                         continue;
-                    udpPointArray[i] = new UDPClass(xPos, yPos, type);
+                    lock (udpPointArray)
+                        udpPointArray[i] = new UDPClass(xPos, yPos, type);
                 }
 
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Net;
 using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
@@ -72,6 +73,13 @@ public class HuaTests : SceneTest
         Vector3 facing = fish[6].transform.rotation * Vector3.forward;
         Assert.InRange(facing.x, -0.99f, -0.5f);
         Assert.InRange(facing.y, 0.05f, 0.5f);
+        for (int i = 0; i < 40; i++)
+        {
+            CFish left = Put(fish[7], new Vector3(0, 6, 0), -3, 0);
+            left.ChangeSpeed_time = 0;
+            PlayerLoop.Frame(0.02f);
+            Assert.True(left.m_vx < 0);
+        }
     }
 
     [Fact]
@@ -134,18 +142,30 @@ public class HuaTests : SceneTest
         Assert.True(fish[0].transform.position.y > stopped);
     }
 
+    /// <summary>Also with the port taken by another program, when the scene has no listener to stop.</summary>
     [Theory]
-    [InlineData("scence_Hua")]
-    [InlineData("scene_Count")]
-    public void EscapeRestoresTheTaskbarStopsTheListenerAndQuits(string scene)
+    [InlineData("scence_Hua", false)]
+    [InlineData("scene_Count", false)]
+    [InlineData("scence_Hua", true)]
+    [InlineData("scene_Count", true)]
+    public void EscapeRestoresTheTaskbarStopsTheListenerAndQuits(string scene, bool portTaken)
     {
-        Start(scene, "Version=1");
+        using (var other = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp))
+        {
+            // Mono reuses addresses unless told not to.
+            other.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, false);
+            if (portTaken)
+                other.Bind(new IPEndPoint(IPAddress.Any, Scenes.Port));
+            Start(scene, "Version=1");
+        }
+        Assert.Equal(portTaken, Output.Contains("创建UDP服务失败！"));
         ShowWindow(Taskbar, 0);
         PlayerLoop.keys.Add(KeyCode.Escape);
         PlayerLoop.Frame(0.02f);
         Assert.Equal(1, IsWindowVisible(Taskbar));
         Assert.Contains("stop Udp", Output);
         Assert.True(PlayerLoop.quit);
+        Assert.DoesNotContain("Exception", Output);
         new UdpClient(Scenes.Port).Close();
     }
 

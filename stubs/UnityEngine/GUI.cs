@@ -12,7 +12,7 @@ namespace UnityEngine
             PlayerLoop.Show(text);
         }
 
-        public static string TextArea(Rect position, string text)
+        public static string TextArea(Rect position, string text, GUIStyle style)
         {
             PlayerLoop.Show(text);
             return text;

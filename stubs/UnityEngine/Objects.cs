@@ -136,5 +136,10 @@ namespace UnityEngine
         {
             PlayerLoop.StartCoroutine(this, routine);
         }
+
+        public void StopAllCoroutines()
+        {
+            PlayerLoop.StopCoroutines(this);
+        }
     }
 }

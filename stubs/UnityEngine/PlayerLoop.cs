@@ -188,6 +188,11 @@ namespace UnityEngine
             Step(routine);
         }
 
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            routines.RemoveAll(routine => routine.owner == owner);
+        }
+
         static void Step(Routine routine)
         {
             bool more = false;
