@@ -64,7 +64,7 @@ public class RandomController : MonoBehaviour {
                 }
                 else
                 {
-                    ChangeSpeedByPecent(speed, vxdir, vydir);
+                    ChangeSpeedByPercent(speed, vxdir, vydir);
                 }
             }
             else if (m_cfish.m_vx > 0 && GetFishSpeed() > 1)
@@ -81,7 +81,7 @@ public class RandomController : MonoBehaviour {
             }
             else
             {
-                ChangeSpeedByPecent(1, vxdir, vydir);
+                ChangeSpeedByPercent(1, vxdir, vydir);
             }
         }
 
@@ -142,7 +142,7 @@ public class RandomController : MonoBehaviour {
     /// <param name="speed">速度大小（标量）</param>
     /// <param name="vxdir">x方向速度值比例</param>
     /// <param name="vydir">y方向速度值比例</param>
-    public void ChangeSpeedByPecent(float speed,float vxdir,float vydir)
+    public void ChangeSpeedByPercent(float speed,float vxdir,float vydir)
     {
         m_cfish.m_vx = 0.1f;
         // Normalises the direction and scales it to speed; vx is never 0 here, so the divisor

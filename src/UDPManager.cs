@@ -25,8 +25,8 @@ public class UDPManager : MonoBehaviour
     private const int SW_HIDE = 0;
     private const int SW_RESTORE = 9;
     private UdpClient m_UdpServer;
-    private Thread m_LisenThread;
-    private bool m_bTheadMark = true;
+    private Thread m_ListenThread;
+    private bool m_bThreadMark = true;
     public int nPort;//监听端口
     public int nMode;//UDP模式
     private bool createUdpServerFlag;//是否启动监听
@@ -148,9 +148,9 @@ public class UDPManager : MonoBehaviour
         if (nMode == 0)
         {
             Debug.Log("nMOde:" + nMode);
-            m_LisenThread = new Thread(new ThreadStart(ThreadMethod));
-            m_bTheadMark = true;
-            m_LisenThread.Start();
+            m_ListenThread = new Thread(new ThreadStart(ThreadMethod));
+            m_bThreadMark = true;
+            m_ListenThread.Start();
         }
         else if (nMode == 1)
         {
@@ -162,15 +162,15 @@ public class UDPManager : MonoBehaviour
     #region 关闭UDP端口监听
     public void StopUdp()
     {
-        m_bTheadMark = false;
+        m_bThreadMark = false;
         // Receive blocks, so the flag alone cannot stop the thread; the socket is closed and the
         // thread aborted after this wait.
         Thread.Sleep(500);
         if (m_UdpServer != null)
             m_UdpServer.Close();
-        if (m_LisenThread != null && m_LisenThread.IsAlive)
+        if (m_ListenThread != null && m_ListenThread.IsAlive)
         {
-            m_LisenThread.Abort();
+            m_ListenThread.Abort();
         }
 
         Debug.Log("stop Udp");
@@ -182,7 +182,7 @@ public class UDPManager : MonoBehaviour
         try
         {
             IPEndPoint _ipEndPoint = null;
-            while (m_bTheadMark)
+            while (m_bThreadMark)
             {
                 byte[] receiveBytes = m_UdpServer.Receive(ref _ipEndPoint);
                 string strReceiveData = Encoding.UTF8.GetString(receiveBytes, 0, receiveBytes.Length);

@@ -29,8 +29,8 @@ public class UDPManager_Hua : MonoBehaviour
     Ray ray;
     RaycastHit hitInfo;
     private UdpClient m_UdpServer;
-    private Thread m_LisenThread;
-    private bool m_bTheadMark = true;
+    private Thread m_ListenThread;
+    private bool m_bThreadMark = true;
     public int nPort;//监听端口
     public int nMode;//UDP模式
     private bool createUdpServerFlag;//是否启动监听
@@ -165,9 +165,9 @@ public class UDPManager_Hua : MonoBehaviour
         if (nMode == 0)
         {
             Debug.Log("nMOde:" + nMode);
-            m_LisenThread = new Thread(new ThreadStart(ThreadMethod));
-            m_bTheadMark = true;
-            m_LisenThread.Start();
+            m_ListenThread = new Thread(new ThreadStart(ThreadMethod));
+            m_bThreadMark = true;
+            m_ListenThread.Start();
         }
         else if (nMode == 1)
         {
@@ -181,15 +181,15 @@ public class UDPManager_Hua : MonoBehaviour
     {
         // Restores the Windows taskbar that is hidden while the game runs.
         ShowWindow(FindWindow("Shell_TrayWnd", null), SW_RESTORE);
-        m_bTheadMark = false;
+        m_bThreadMark = false;
         // Gives the receive loop time to see the flag, but Receive blocks, so the thread is still
         // aborted below.
         Thread.Sleep(500);
         if (m_UdpServer != null)
             m_UdpServer.Close();
-        if (m_LisenThread != null && m_LisenThread.IsAlive)
+        if (m_ListenThread != null && m_ListenThread.IsAlive)
         {
-            m_LisenThread.Abort();
+            m_ListenThread.Abort();
         }
 
 
@@ -202,7 +202,7 @@ public class UDPManager_Hua : MonoBehaviour
         try
         {
             IPEndPoint _ipEndPoint = null;
-            while (m_bTheadMark)
+            while (m_bThreadMark)
             {
                 // Blocks until a datagram arrives; closing the socket makes this throw, which ends
                 // the loop.
