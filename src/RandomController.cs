@@ -1,14 +1,14 @@
 using UnityEngine;
 /// <summary>
-/// Drives one fish's wandering; while isTouchFish is false the touch tween owns the fish and
+/// Drives one fish's wandering; while isRandomSwim is false the touch tween owns the fish and
 /// wandering is suspended.
 /// </summary>
 public class RandomController : MonoBehaviour {
     CFish m_cfish;
-    bool isTouchFish;
+    bool isRandomSwim;
     void Awake()
     {
-        isTouchFish = true;
+        isRandomSwim = true;
         m_cfish = new CFish();
         m_cfish.InitFish();
     }
@@ -19,7 +19,7 @@ public class RandomController : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-	    if(isTouchFish)
+	    if(isRandomSwim)
         RandomSwim();
 	}
     /// <summary>
@@ -180,7 +180,7 @@ public class RandomController : MonoBehaviour {
     public void AddForce()
     {
         Vector3 forwardobj = m_cfish.GetOrienIsFishSpeed();
-        isTouchFish = false;
+        isRandomSwim = false;
         // A touch during an earlier dash drops that dash's pending resume, so wandering waits for
         // this one.
         StopAllCoroutines();
@@ -189,7 +189,7 @@ public class RandomController : MonoBehaviour {
         {
             // The model position is resynced to the real position so wandering does not jump back.
             m_cfish.m_fishpos =  gameObject.transform.position;
-            isTouchFish = true;
+            isRandomSwim = true;
         }, CStaticVal.DelayTime));
     }
     #endregion
@@ -221,6 +221,6 @@ public class RandomController : MonoBehaviour {
 
     public void setFishisRandom(bool flag)
     {
-        isTouchFish = flag;
+        isRandomSwim = flag;
     }
 }

@@ -30,14 +30,14 @@ public class UDPManager : MonoBehaviour
     public int nPort;//监听端口
     public int nMode;//UDP模式
     private bool createUdpServerFlag;//是否启动监听
-    FishManager fishControler;
+    FishManager fishManager;
     UDPClass[] udpPointArray;
     public ParticleSystem Hittexiao;
     private Ray ray;
     private RaycastHit hitInfo;
     void Awake()
     {
-        fishControler = GetComponent<FishManager>();
+        fishManager = GetComponent<FishManager>();
         udpPointArray = new UDPClass[CStaticVal.UDP_COUNT];
     }
 
@@ -92,12 +92,12 @@ public class UDPManager : MonoBehaviour
 
                     // Iterates backwards because matched fish are removed from the list during the
                     // loop.
-                    for (int j = (fishControler.FishList.Count) - 1; j >= 0; j--)
+                    for (int j = (fishManager.FishList.Count) - 1; j >= 0; j--)
                     {
-                        if (fishControler.FishList[j] == hitInfo.transform.gameObject)
+                        if (fishManager.FishList[j] == hitInfo.transform.gameObject)
                         {
-                            fishControler.FishList[j].GetComponent<FishSwimManager>().IsCatched();
-                            fishControler.FishList.Remove(fishControler.FishList[j]);
+                            fishManager.FishList[j].GetComponent<FishSwimManager>().IsCatched();
+                            fishManager.FishList.Remove(fishManager.FishList[j]);
                         }
                     }
                 }
