@@ -30,11 +30,6 @@ public class CFish
         fishorien = new Vector3(m_vx, m_vy, 0);
     }
 
-    public Vector3 GetOrienIsFishSpeed()
-    {
-        return fishorien;
-    }
-
     public void SetPos()
     {
         m_fishpos = m_fishpos + new Vector3(m_vx, m_vy, 0) * Time.deltaTime;

@@ -3,8 +3,6 @@ using UnityEngine;
 public class CreateFishTexiaoManager : MonoBehaviour {
 
 	// Use this for initialization
-    public CreateFishTexiaoManager()
-    { }
 	void Start () {
         // The effect object removes itself after the shared lifetime, so spawned effects never
         // pile up.

@@ -144,7 +144,6 @@ public class RandomController : MonoBehaviour {
     /// <param name="vydir">y方向速度值比例</param>
     public void ChangeSpeedByPercent(float speed,float vxdir,float vydir)
     {
-        m_cfish.m_vx = 0.1f;
         // Normalises the direction and scales it to speed; vx is never 0 here, so the divisor
         // cannot be zero.
         m_cfish.m_vx = vxdir*speed / Mathf.Sqrt(vxdir * vxdir + vydir * vydir);
@@ -179,7 +178,6 @@ public class RandomController : MonoBehaviour {
     /// </summary>
     public void AddForce()
     {
-        Vector3 forwardobj = m_cfish.GetOrienIsFishSpeed();
         isRandomSwim = false;
         // A touch during an earlier dash drops that dash's pending resume, so wandering waits for
         // this one.

@@ -92,7 +92,7 @@ public class UDPManager : MonoBehaviour
 
                     // Iterates backwards because matched fish are removed from the list during the
                     // loop.
-                    for (int j = (fishManager.FishList.Count) - 1; j >= 0; j--)
+                    for (int j = fishManager.FishList.Count - 1; j >= 0; j--)
                     {
                         if (fishManager.FishList[j] == hitInfo.transform.gameObject)
                         {

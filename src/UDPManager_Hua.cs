@@ -87,20 +87,20 @@ public class UDPManager_Hua : MonoBehaviour
                         ray = Camera.main.ScreenPointToRay(v);
                         if (Physics.Raycast(ray, out hitInfo, 1000))
                         {
-                            UnityEngine.Debug.Log("碰撞了！！");
+                            Debug.Log("碰撞了！！");
                             #region 触碰特效
                             //在碰撞的位置生成一个粒子
                             Qipao = (ParticleSystem)Instantiate(MouseQipao);
                             Qipao.transform.position = hitInfo.point;
                             Qipao.Emit(20);
-                            Qipao.particleSystem.enableEmission = true;
+                            Qipao.enableEmission = true;
                             #endregion
                             #region 碰撞检测
                             for (int j = 0; j < fishControler.m_fishgameobj.Length; j++)
                             {
                                 if (fishControler.m_fishgameobj[j] == hitInfo.transform.gameObject)
                                 {
-                                    UnityEngine.Debug.Log("蝴蝶鱼");
+                                    Debug.Log("蝴蝶鱼");
                                     fishControler.m_fishgameobj[j].GetComponent<RandomController>().AddForce();
                                 }
                             }
